@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Sql;
 using MySql.Data.MySqlClient;
-using JaSql;
 using CliBase;
 
 namespace ElroNor

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using CliBase;
+using MySql.Data.MySqlClient;
+using Xunit;
+
+// The tests share one database, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ElroNor.Tests
+{
+    /// <summary>
+    /// Rows that the tests put in with their own SQL, and ids that no other test uses.
+    /// </summary>
+    static class Db
+    {
+        public static readonly System_Users User = new System_Users("tester");
+        static int next = new Random().Next(100000, 900000);
+
+        public static int NewId() { return ++next; }
+
+        public static string NewName(string prefix) { return prefix + " " + NewId(); }
+
+        static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
+        {
+            var cmd = new MySqlCommand(sql, conn);
+            for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+            return cmd;
+        }
+
+        /// <summary>Runs sql on database with @p0, @p1 ... bound to values.</summary>
+        public static void Exec(string database, string sql, params object[] values)
+        {
+            Scalar(database, sql, values);
+        }
+
+        public static object Scalar(string database, string sql, params object[] values)
+        {
+            var builder = new MySqlConnectionStringBuilder(Environment.GetEnvironmentVariable("CLIBASE_SERVER"));
+            builder.Database = database;
+            using (var conn = new MySqlConnection(builder.ConnectionString))
+            {
+                conn.Open();
+                using (var cmd = Command(conn, sql, values)) return cmd.ExecuteScalar();
+            }
+        }
+    }
+}

@@ -792,7 +792,7 @@ namespace ElroNor
 
                     using (MySqlCommand SQLComm = new MySqlCommand(sSQL, SQLConn))
                     {
-                        return SQLComm.ExecuteNonQuery() != 0;
+                        return SQLComm.ExecuteScalar() != null;
                     }
                 }
                 catch (Exception eSQL) { OnNotify(new EventArgs(), eSQL.Message); return false; }

@@ -161,8 +161,7 @@ namespace ElroNor
         /// </summary>
         public bool Delete(int subId)
         {
-            // The WHERE clause uses the Id property of this instance, not the method argument.
-            string hSQL = "DELETE FROM evaluation_subkpi WHERE Id=" + Id.ToString();
+            string hSQL = "DELETE FROM evaluation_subkpi WHERE Id=" + subId.ToString();
             using (var conn = new MySqlConnection(dbm.ConString("Caregest")))
             {
                 try

@@ -27,15 +27,9 @@ namespace ElroNor.Tests
             Assert.Equal(4, edited.PaisID);
             Assert.Equal("tester", Db.Scalar("Caregest", "SELECT EdtOperador FROM banco WHERE bancoID=@p0", added.BancoID));
 
-            Assert.False(banco.InUse(added.BancoID));
             Db.Exec("Caregest", "INSERT INTO pessoal_banco (bnkID) VALUES (@p0)", added.BancoID);
-            Assert.True(banco.InUse(added.BancoID));
-            Assert.False(banco.Delete(added.BancoID));
-            Assert.NotNull(banco.Retrieve(added.BancoID));
-
             int other = list.Single(x => x.Nome == b).BancoID;
-            Assert.True(banco.Delete(other));
-            Assert.Null(banco.Retrieve(other));
+            Db.DeletesOnlyWhenFree(banco.InUse, banco.Delete, banco.Retrieve, added.BancoID, other);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using CliBase;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -20,6 +19,20 @@ namespace ElroNor.Tests
         public static int NewId() { return ++next; }
 
         public static string NewName(string prefix) { return prefix + " " + NewId(); }
+
+        /// <summary>
+        /// used is referenced and free is not: InUse tells them apart, Delete refuses used and
+        /// leaves its row, and deletes free.
+        /// </summary>
+        public static void DeletesOnlyWhenFree(Func<int, bool> inUse, Func<int, bool> delete, Func<int, object> retrieve, int used, int free)
+        {
+            Assert.True(inUse(used));
+            Assert.False(inUse(free));
+            Assert.False(delete(used));
+            Assert.NotNull(retrieve(used));
+            Assert.True(delete(free));
+            Assert.Null(retrieve(free));
+        }
 
         static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
         {

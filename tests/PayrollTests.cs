@@ -85,12 +85,7 @@ namespace ElroNor.Tests
             Assert.Equal("deduct3", read.FieldName);
 
             Db.Exec("Caregest", "INSERT INTO pessoal_emprestimos (TipoID) VALUES (@p0)", added.TipoID);
-            Assert.True(desconto.InUse(added.TipoID));
-            Assert.False(desconto.InUse(other));
-            Assert.False(desconto.Delete(added.TipoID));
-            Assert.NotNull(desconto.Retrieve(added.TipoID));
-            Assert.True(desconto.Delete(other));
-            Assert.Null(desconto.Retrieve(other));
+            Db.DeletesOnlyWhenFree(desconto.InUse, desconto.Delete, desconto.Retrieve, added.TipoID, other);
         }
     }
 }

@@ -41,12 +41,7 @@ namespace ElroNor.Tests
             Assert.Contains(provincia.Lista(), x => x.ProvinciaID == niassa);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (ProvinciaNascimento) VALUES (@p0)", sofala);
-            Assert.True(provincia.InUse(sofala));
-            Assert.False(provincia.InUse(niassa));
-            Assert.False(provincia.Delete(sofala));
-            Assert.NotNull(provincia.Retrieve(sofala));
-            Assert.True(provincia.Delete(niassa));
-            Assert.Null(provincia.Retrieve(niassa));
+            Db.DeletesOnlyWhenFree(provincia.InUse, provincia.Delete, provincia.Retrieve, sofala, niassa);
         }
 
         [Fact]
@@ -69,12 +64,7 @@ namespace ElroNor.Tests
             Assert.DoesNotContain(distrito.Lista(), x => x.DistritoID == 9999);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (DistritoNascimento) VALUES (@p0)", dondo);
-            Assert.True(distrito.InUse(dondo));
-            Assert.False(distrito.InUse(buzi));
-            Assert.False(distrito.Delete(dondo));
-            Assert.NotNull(distrito.Retrieve(dondo));
-            Assert.True(distrito.Delete(buzi));
-            Assert.Null(distrito.Retrieve(buzi));
+            Db.DeletesOnlyWhenFree(distrito.InUse, distrito.Delete, distrito.Retrieve, dondo, buzi);
         }
 
         [Fact]
@@ -91,12 +81,7 @@ namespace ElroNor.Tests
             Assert.Equal(a + " Cidade", local.Retrieve(idA).LocalBI);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (LocalBI) VALUES (@p0)", idA);
-            Assert.True(local.InUse(idA));
-            Assert.False(local.InUse(idB));
-            Assert.False(local.Delete(idA));
-            Assert.NotNull(local.Retrieve(idA));
-            Assert.True(local.Delete(idB));
-            Assert.Null(local.Retrieve(idB));
+            Db.DeletesOnlyWhenFree(local.InUse, local.Delete, local.Retrieve, idA, idB);
         }
     }
 }

@@ -22,11 +22,7 @@ namespace ElroNor.Tests
             Assert.Equal(a + "!", situacao.Retrieve(idA).situacao);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (nivelID) VALUES (@p0)", idA);
-            Assert.True(situacao.InUse(idA));
-            Assert.False(situacao.Delete(idA));
-            Assert.NotNull(situacao.Retrieve(idA));
-            Assert.True(situacao.Delete(idB));
-            Assert.Null(situacao.Retrieve(idB));
+            Db.DeletesOnlyWhenFree(situacao.InUse, situacao.Delete, situacao.Retrieve, idA, idB);
         }
 
         [Fact]
@@ -43,12 +39,7 @@ namespace ElroNor.Tests
             Assert.Equal(a + " novo", tipo.Retrieve(idA).Tipo);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (TipoDoc) VALUES (@p0)", idA);
-            Assert.True(tipo.InUse(idA));
-            Assert.False(tipo.InUse(idB));
-            Assert.False(tipo.Delete(idA));
-            Assert.NotNull(tipo.Retrieve(idA));
-            Assert.True(tipo.Delete(idB));
-            Assert.Null(tipo.Retrieve(idB));
+            Db.DeletesOnlyWhenFree(tipo.InUse, tipo.Delete, tipo.Retrieve, idA, idB);
         }
 
         [Fact]
@@ -92,12 +83,7 @@ namespace ElroNor.Tests
             Assert.Equal(a + " novo", tipo.Retrieve(idA).Quadro);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (Tipo_Quadro) VALUES (@p0)", idA);
-            Assert.True(tipo.InUse(idA));
-            Assert.False(tipo.InUse(idB));
-            Assert.False(tipo.Delete(idA));
-            Assert.NotNull(tipo.Retrieve(idA));
-            Assert.True(tipo.Delete(idB));
-            Assert.Null(tipo.Retrieve(idB));
+            Db.DeletesOnlyWhenFree(tipo.InUse, tipo.Delete, tipo.Retrieve, idA, idB);
         }
 
         [Fact]

@@ -34,13 +34,6 @@ namespace ElroNor.Tests
             Assert.Null(retrieve(free));
         }
 
-        static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
-        {
-            var cmd = new MySqlCommand(sql, conn);
-            for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
-            return cmd;
-        }
-
         /// <summary>Runs sql on database with @p0, @p1 ... bound to values.</summary>
         public static void Exec(string database, string sql, params object[] values)
         {
@@ -49,12 +42,12 @@ namespace ElroNor.Tests
 
         public static object Scalar(string database, string sql, params object[] values)
         {
-            var builder = new MySqlConnectionStringBuilder(Environment.GetEnvironmentVariable("CLIBASE_SERVER"));
-            builder.Database = database;
-            using (var conn = new MySqlConnection(builder.ConnectionString))
+            using (var conn = new MySqlConnection(new DbManager().ConString(database)))
+            using (var cmd = new MySqlCommand(sql, conn))
             {
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
                 conn.Open();
-                using (var cmd = Command(conn, sql, values)) return cmd.ExecuteScalar();
+                return cmd.ExecuteScalar();
             }
         }
     }

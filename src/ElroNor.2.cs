@@ -55,14 +55,12 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (CidadeMorada CM = new CidadeMorada(cUser))
-                                {
-                                    CM._cidadeID = Convert.ToInt32(myReader["ID"]);
-                                    CM._paisID = Convert.ToInt32(myReader["paisID"]);
-                                    CM._cidade = Convert.ToString(myReader["sLookUp"]);
+                                CidadeMorada CM = new CidadeMorada(cUser);
+                                CM._cidadeID = Convert.ToInt32(myReader["ID"]);
+                                CM._paisID = Convert.ToInt32(myReader["paisID"]);
+                                CM._cidade = Convert.ToString(myReader["sLookUp"]);
                            
-                                    return CM;
-                                }
+                                return CM;
                             }
                             else
                                 return null;
@@ -103,11 +101,9 @@ namespace ElroNor
                                 // Each city is reloaded by ID through Retrieve, so a row deleted
                                 // between the two queries is skipped by the null check.
                                 Int32 cidadeID = Convert.ToInt32(myReader["ID"]);
-                                using (CidadeMorada CM = new CidadeMorada(cUser).Retrieve(cidadeID))
-                                {
-                                    if (CM != null)
-                                        LL.Add(CM);
-                                }
+                                CidadeMorada CM = new CidadeMorada(cUser).Retrieve(cidadeID);
+                                if (CM != null)
+                                    LL.Add(CM);
                             }
                             return LL;
                         }
@@ -240,14 +236,12 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (Departamento D = new Departamento(cUser))
-                                {
-                                    D._deptID = Convert.ToInt32(myReader["deptID"]);
-                                    D._codigo = Convert.ToString(myReader["codigo"]);
-                                    D._departamento = Convert.ToString(myReader["departamento"]);
+                                Departamento D = new Departamento(cUser);
+                                D._deptID = Convert.ToInt32(myReader["deptID"]);
+                                D._codigo = Convert.ToString(myReader["codigo"]);
+                                D._departamento = Convert.ToString(myReader["departamento"]);
                      
-                                    return D;
-                                }
+                                return D;
                             }
                             else
                                 return null;
@@ -284,19 +278,15 @@ namespace ElroNor
 
                             // The placeholder built here is filled in but never added to LL, so
                             // the list holds only real departments.
-                            using (Departamento D = new Departamento(cUser))
-                            {
-                                D._deptID = 9999;
-                                D._departamento = cd.Translate("<Novo...>@@<New...>");
-                            }
+                            Departamento D = new Departamento(cUser);
+                            D._deptID = 9999;
+                            D._departamento = cd.Translate("<Novo...>@@<New...>");
                             while (myReader.Read())
                             {
                                 Int32 deptID = Convert.ToInt32(myReader["deptID"]);
-                                using (Departamento D = new Departamento(cUser).Retrieve(deptID))
-                                {
-                                    if (D != null)
-                                        LL.Add(D);
-                                }
+                                D = new Departamento(cUser).Retrieve(deptID);
+                                if (D != null)
+                                    LL.Add(D);
                             }
                             return LL;
                         }
@@ -470,13 +460,11 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (Distrito D = new Distrito(cUser))
-                                {
-                                    D._distritoID = Convert.ToInt32(myReader["ID"]);
-                                    D._distrito = Convert.ToString(myReader["sLookUp"]);
-                                    D._provinciaID = Convert.ToInt32(myReader["provinciaID"]);
-                                    return D;
-                                }
+                                Distrito D = new Distrito(cUser);
+                                D._distritoID = Convert.ToInt32(myReader["ID"]);
+                                D._distrito = Convert.ToString(myReader["sLookUp"]);
+                                D._provinciaID = Convert.ToInt32(myReader["provinciaID"]);
+                                return D;
                             }
                             else
                                 return null;
@@ -515,11 +503,9 @@ namespace ElroNor
                             while (myReader.Read())
                             {
                                 Int32 distritoID = Convert.ToInt32(myReader["ID"]);
-                                using (Distrito D = new Distrito(cUser).Retrieve(distritoID))
-                                {
-                                    if (D != null)
-                                        LL.Add(D);
-                                }
+                                Distrito D = new Distrito(cUser).Retrieve(distritoID);
+                                if (D != null)
+                                    LL.Add(D);
                             }
                             return LL;
                         }
@@ -556,21 +542,17 @@ namespace ElroNor
                             // The 9999 placeholder goes in before any real rows, so callers can
                             // count on it being at index 0. A real row with ID 9999 would be
                             // indistinguishable from it.
-                            using (Distrito D = new Distrito(cUser))
-                            {
-                                D._distritoID = 9999;
-                                D._distrito = cd.Translate("<Novo ...>@@<New ...>");
-                                LL.Add(D);
-                            }
+                            Distrito D = new Distrito(cUser);
+                            D._distritoID = 9999;
+                            D._distrito = cd.Translate("<Novo ...>@@<New ...>");
+                            LL.Add(D);
 
                             while (myReader.Read())
                             {
                                 Int32 distritoID = Convert.ToInt32(myReader["ID"]);
-                                using (Distrito D = new Distrito(cUser).Retrieve(distritoID))
-                                {
-                                    if (D != null)
-                                        LL.Add(D);
-                                }
+                                D = new Distrito(cUser).Retrieve(distritoID);
+                                if (D != null)
+                                    LL.Add(D);
                             }
                             return LL;
                         }
@@ -626,12 +608,10 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (Equipa E = new Equipa(cUser))
-                                {
-                                    E._equipaID = Convert.ToInt32(myReader["EqpID"]);
-                                    E._equipa = Convert.ToString(myReader["Equipa"]);
-                                    return E;
-                                }
+                                Equipa E = new Equipa(cUser);
+                                E._equipaID = Convert.ToInt32(myReader["EqpID"]);
+                                E._equipa = Convert.ToString(myReader["Equipa"]);
+                                return E;
                             }
                             else
                                 return null;
@@ -664,21 +644,17 @@ namespace ElroNor
                     {
                         using (MySqlDataReader myReader = cmdDB.ExecuteReader())
                         {
-                            using (Equipa E = new Equipa(cUser))
-                            {
-                                E._equipaID = 9999;
-                                E._equipa = cd.Translate("<Novo ...>@@<New ...>");
-                                LL.Add(E);
-                            }
+                            Equipa E = new Equipa(cUser);
+                            E._equipaID = 9999;
+                            E._equipa = cd.Translate("<Novo ...>@@<New ...>");
+                            LL.Add(E);
 
                             while (myReader.Read())
                             {
                                 Int32 equipaID = Convert.ToInt32(myReader["EqpID"]);
-                                using (Equipa E = new Equipa(cUser).Retrieve(equipaID))
-                                {
-                                    if (E != null)
-                                        LL.Add(E);
-                                }
+                                E = new Equipa(cUser).Retrieve(equipaID);
+                                if (E != null)
+                                    LL.Add(E);
                             }
                             return LL;
                         }
@@ -736,13 +712,11 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (Funcao F = new Funcao(cUser))
-                                {
-                                    F._funID = Convert.ToInt32(myReader["funID"]);
-                                    F._funcao = Convert.ToString(myReader["funcao"]);
-                                    
-                                    return F;
-                                }
+                                Funcao F = new Funcao(cUser);
+                                F._funID = Convert.ToInt32(myReader["funID"]);
+                                F._funcao = Convert.ToString(myReader["funcao"]);
+                                
+                                return F;
                             }
                             else
                                 return null;
@@ -775,21 +749,17 @@ namespace ElroNor
                     {
                         using (MySqlDataReader myReader = cmdDB.ExecuteReader())
                         {
-                            using (Funcao F = new Funcao(cUser))
-                            {
-                                F._funID = 9999;
-                                F._funcao = cd.Translate("<Novo...>@@<New...>");
-                                LL.Add(F);
-                            }
+                            Funcao F = new Funcao(cUser);
+                            F._funID = 9999;
+                            F._funcao = cd.Translate("<Novo...>@@<New...>");
+                            LL.Add(F);
 
                             while (myReader.Read())
                             {
                                 Int32 funcaoID = Convert.ToInt32(myReader["funID"]);
-                                using (Funcao F = new Funcao(cUser).Retrieve(funcaoID))
-                                {
-                                    if (F != null)
-                                        LL.Add(F);
-                                }
+                                F = new Funcao(cUser).Retrieve(funcaoID);
+                                if (F != null)
+                                    LL.Add(F);
                             }
                             return LL;
                         }
@@ -964,12 +934,10 @@ namespace ElroNor
                         {
                             if (myReader.Read())
                             {
-                                using (LocalEmissaoBI LM = new LocalEmissaoBI(cUser))
-                                {
-                                    LM._localBI = Convert.ToString(myReader["LocalBI"]);
-                                    LM._localBIID = Convert.ToInt32(myReader["LocalBIID"]);
-                                    return LM;
-                                }
+                                LocalEmissaoBI LM = new LocalEmissaoBI(cUser);
+                                LM._localBI = Convert.ToString(myReader["LocalBI"]);
+                                LM._localBIID = Convert.ToInt32(myReader["LocalBIID"]);
+                                return LM;
                             }
                             else
                                 return null;
@@ -1007,10 +975,8 @@ namespace ElroNor
                             while (myReader.Read())
                             {
                                 Int32 localBIID = Convert.ToInt32(myReader["LocalBIID"]);
-                                using (LocalEmissaoBI LM = new LocalEmissaoBI(cUser).Retrieve(localBIID))
-                                {
-                                    LL.Add(LM);
-                                }
+                                LocalEmissaoBI LM = new LocalEmissaoBI(cUser).Retrieve(localBIID);
+                                LL.Add(LM);
                             }
                             return LL;
                         }

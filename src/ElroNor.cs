@@ -60,22 +60,20 @@ namespace ElroNor
                         {
                             if (SQLReader.Read())
                             {
-                                using (AreaINSS item = new AreaINSS(cUser))
-                                {
-                                    item._areaID = Convert.ToInt32(SQLReader["areaID"]);
-                                    item._areaINSS = SQLReader["areaINSS"].ToString();
-                                    item._actividade = SQLReader["actividade"].ToString();
-                                    item._caixa_posta = SQLReader["caixa_posta"].ToString();
-                                    // The xxcod column feeds CompID.
-                                    item._compID = Convert.ToInt32(SQLReader["xxcod"]);
-                                    item._contribuinte = SQLReader["contribuinte"].ToString();
-                                    item._localidade = SQLReader["localidade"].ToString();
-                                    item._morada = SQLReader["morada"].ToString();
-                                    item._nome = SQLReader["nome"].ToString();
-                                    item._telefone = SQLReader["telefone"].ToString();
+                                AreaINSS item = new AreaINSS(cUser);
+                                item._areaID = Convert.ToInt32(SQLReader["areaID"]);
+                                item._areaINSS = SQLReader["areaINSS"].ToString();
+                                item._actividade = SQLReader["actividade"].ToString();
+                                item._caixa_posta = SQLReader["caixa_posta"].ToString();
+                                // The xxcod column feeds CompID.
+                                item._compID = Convert.ToInt32(SQLReader["xxcod"]);
+                                item._contribuinte = SQLReader["contribuinte"].ToString();
+                                item._localidade = SQLReader["localidade"].ToString();
+                                item._morada = SQLReader["morada"].ToString();
+                                item._nome = SQLReader["nome"].ToString();
+                                item._telefone = SQLReader["telefone"].ToString();
 
-                                    return item;
-                                }
+                                return item;
                             }
 
                             // A missing row gives null without a notification. Only exceptions
@@ -108,10 +106,8 @@ namespace ElroNor
                                 int _areaID = Convert.ToInt32(SQLReader["areaID"]);
                                 // Every listed row is loaded again through Retrieve, so listing
                                 // costs one extra connection per area.
-                                using (AreaINSS item = new AreaINSS(cUser).Retrieve(_areaID))
-                                {
-                                    if (item != null) tmpList.Add(item);
-                                }
+                                AreaINSS item = new AreaINSS(cUser).Retrieve(_areaID);
+                                if (item != null) tmpList.Add(item);
                             }
 
                             return tmpList;
@@ -208,14 +204,12 @@ namespace ElroNor
                         {
                             if (SQLReader.Read())
                             {
-                                using (AreaFiscal item = new AreaFiscal(cUser))
-                                {
-                                    item._area = SQLReader["area"].ToString();
-                                    item._areaID = Convert.ToInt32(SQLReader["areaID"]);
-                                    item._codigo = SQLReader["Codigo"].ToString();
+                                AreaFiscal item = new AreaFiscal(cUser);
+                                item._area = SQLReader["area"].ToString();
+                                item._areaID = Convert.ToInt32(SQLReader["areaID"]);
+                                item._codigo = SQLReader["Codigo"].ToString();
 
-                                    return item;
-                                }
+                                return item;
                             }
 
                             return null;
@@ -244,10 +238,8 @@ namespace ElroNor
                             while (SQLReader.Read())
                             {
                                 int _areaID = Convert.ToInt32(SQLReader["areaID"]);
-                                using (AreaFiscal item = new AreaFiscal(cUser).Retrieve(_areaID))
-                                {
-                                    if (item != null) tmpList.Add(item);
-                                }
+                                AreaFiscal item = new AreaFiscal(cUser).Retrieve(_areaID);
+                                if (item != null) tmpList.Add(item);
                             }
 
                             return tmpList;
@@ -408,18 +400,16 @@ namespace ElroNor
                         {
                             if (SQLReader.Read())
                             {
-                                using (Banco item = new Banco(cUser))
-                                {
-                                    item._bancoID = Convert.ToInt32(SQLReader["bancoID"]);
-                                    // The banco column maps to Nome and sigla maps to Codigo. This
-                                    // matches the mapping in Insert and Update.
-                                    item._nome = SQLReader["banco"].ToString();
-                                    item._codigo = SQLReader["sigla"].ToString();
-                                    item._cidadeID = Convert.ToInt32(SQLReader["cidadeID"]);
-                                    item._paisID = Convert.ToInt32(SQLReader["paisID"]);
+                                Banco item = new Banco(cUser);
+                                item._bancoID = Convert.ToInt32(SQLReader["bancoID"]);
+                                // The banco column maps to Nome and sigla maps to Codigo. This
+                                // matches the mapping in Insert and Update.
+                                item._nome = SQLReader["banco"].ToString();
+                                item._codigo = SQLReader["sigla"].ToString();
+                                item._cidadeID = Convert.ToInt32(SQLReader["cidadeID"]);
+                                item._paisID = Convert.ToInt32(SQLReader["paisID"]);
 
-                                    return item;
-                                }
+                                return item;
                             }
 
                             return null;
@@ -449,14 +439,12 @@ namespace ElroNor
                             // The first entry is a "<Novo ...>" placeholder with bancoID 9999 for
                             // pick lists. Code that walks the list must skip it or treat 9999 as
                             // "create new", not as a stored bank.
-                            using (Banco item = new Banco(cUser))
-                            {
-                                item._bancoID = 9999;
-                                item._cidadeID = 0;
-                                item._codigo = "";
-                                item._nome = cd.Translate("<Novo ...>@@<New ...>");
-                                tmpLista.Add(item);
-                            }
+                            Banco item = new Banco(cUser);
+                            item._bancoID = 9999;
+                            item._cidadeID = 0;
+                            item._codigo = "";
+                            item._nome = cd.Translate("<Novo ...>@@<New ...>");
+                            tmpLista.Add(item);
 
                             while (SQLReader.Read())
                             {
@@ -465,10 +453,8 @@ namespace ElroNor
                                 // Each row is loaded again by id through Retrieve, which opens its
                                 // own connection while this reader is still open. The list keeps
                                 // the ORDER BY banco order after the placeholder.
-                                using (Banco item = new Banco(cUser).Retrieve(ID))
-                                {
-                                    if (item != null) tmpLista.Add(item);
-                                }
+                                item = new Banco(cUser).Retrieve(ID);
+                                if (item != null) tmpLista.Add(item);
                             }
 
                             return tmpLista;
@@ -636,40 +622,38 @@ namespace ElroNor
                         {
                             if (SQLReader.Read())
                             {
-                                using (Batch item = new Batch(cUser))
-                                {
-                                    item._ano = Convert.ToInt32( SQLReader["ano"]);
-                                    item._batchCode = SQLReader["batchCode"].ToString();
-                                    // The id comes from the argument rather than the row. The
-                                    // WHERE clause guarantees they are equal.
-                                    item._batchID = batchID;
-                                    item._Descricao = SQLReader["Descricao"].ToString();
-                                    item._mes = Convert.ToInt32(SQLReader["mes"]);
-                                    
-                                    // When a date column cannot be parsed, the field keeps its
-                                    // default, DateTime.MinValue, rather than failing the whole
-                                    // read.
-                                    DateTime Dt;
-                                    if (DateTime.TryParse(SQLReader["Data"].ToString(), out Dt)) item._Data = Dt;
-                                    if (DateTime.TryParse(SQLReader["startDate"].ToString(), out Dt)) item._startDate = Dt;
-                                    if (DateTime.TryParse(SQLReader["endDate"].ToString(), out Dt)) item._endDate = Dt;
+                                Batch item = new Batch(cUser);
+                                item._ano = Convert.ToInt32( SQLReader["ano"]);
+                                item._batchCode = SQLReader["batchCode"].ToString();
+                                // The id comes from the argument rather than the row. The
+                                // WHERE clause guarantees they are equal.
+                                item._batchID = batchID;
+                                item._Descricao = SQLReader["Descricao"].ToString();
+                                item._mes = Convert.ToInt32(SQLReader["mes"]);
+                                
+                                // When a date column cannot be parsed, the field keeps its
+                                // default, DateTime.MinValue, rather than failing the whole
+                                // read.
+                                DateTime Dt;
+                                if (DateTime.TryParse(SQLReader["Data"].ToString(), out Dt)) item._Data = Dt;
+                                if (DateTime.TryParse(SQLReader["startDate"].ToString(), out Dt)) item._startDate = Dt;
+                                if (DateTime.TryParse(SQLReader["endDate"].ToString(), out Dt)) item._endDate = Dt;
 
-                                    // Deduction and bonus fields stay null when the column is
-                                    // NULL, so callers must tell null apart from an empty string.
-                                    if (!cd.IsNull(SQLReader["deduct1"])) item._deduct1 = SQLReader["deduct1"].ToString();
-                                    if (!cd.IsNull(SQLReader["deduct2"])) item._deduct2 = SQLReader["deduct2"].ToString();
-                                    if (!cd.IsNull(SQLReader["deduct3"])) item._deduct3 = SQLReader["deduct3"].ToString();
-                                    if (!cd.IsNull(SQLReader["deduct4"])) item._deduct4 = SQLReader["deduct4"].ToString();
+                                // Deduction and bonus fields stay null when the column is
+                                // NULL, so callers must tell null apart from an empty string.
+                                if (!cd.IsNull(SQLReader["deduct1"])) item._deduct1 = SQLReader["deduct1"].ToString();
+                                if (!cd.IsNull(SQLReader["deduct2"])) item._deduct2 = SQLReader["deduct2"].ToString();
+                                if (!cd.IsNull(SQLReader["deduct3"])) item._deduct3 = SQLReader["deduct3"].ToString();
+                                if (!cd.IsNull(SQLReader["deduct4"])) item._deduct4 = SQLReader["deduct4"].ToString();
 
-                                    if (!cd.IsNull(SQLReader["bonus1"])) item._bonus1 = SQLReader["bonus1"].ToString();
-                                    if (!cd.IsNull(SQLReader["bonus2"])) item._bonus2 = SQLReader["bonus2"].ToString();
-                                    if (!cd.IsNull(SQLReader["bonus3"])) item._bonus3 = SQLReader["bonus3"].ToString();
-                                    if (!cd.IsNull(SQLReader["bonus4"])) item._bonus4 = SQLReader["bonus4"].ToString();
-                                    if (!cd.IsNull(SQLReader["bonus5"])) item._bonus5 = SQLReader["bonus5"].ToString();
-                                    if (!cd.IsNull(SQLReader["bonus6"])) item._bonus6 = SQLReader["bonus6"].ToString();
-                                    
-                                    return item;
-                                }
+                                if (!cd.IsNull(SQLReader["bonus1"])) item._bonus1 = SQLReader["bonus1"].ToString();
+                                if (!cd.IsNull(SQLReader["bonus2"])) item._bonus2 = SQLReader["bonus2"].ToString();
+                                if (!cd.IsNull(SQLReader["bonus3"])) item._bonus3 = SQLReader["bonus3"].ToString();
+                                if (!cd.IsNull(SQLReader["bonus4"])) item._bonus4 = SQLReader["bonus4"].ToString();
+                                if (!cd.IsNull(SQLReader["bonus5"])) item._bonus5 = SQLReader["bonus5"].ToString();
+                                if (!cd.IsNull(SQLReader["bonus6"])) item._bonus6 = SQLReader["bonus6"].ToString();
+                                
+                                return item;
                             }
 
                             return null;
@@ -703,10 +687,8 @@ namespace ElroNor
                             while (SQLReader.Read())
                             {
                                 int ID = Convert.ToInt32(SQLReader["BatchID"]);
-                                using (Batch item = new Batch(cUser).Retrieve(ID))
-                                {
-                                    if (item != null) TmpList.Add(item);
-                                }
+                                Batch item = new Batch(cUser).Retrieve(ID);
+                                if (item != null) TmpList.Add(item);
                             }
 
                             return TmpList;
@@ -739,10 +721,8 @@ namespace ElroNor
                             while (SQLReader.Read())
                             {
                                 int ID = Convert.ToInt32(SQLReader["BatchID"]);
-                                using (Batch item = new Batch(cUser).Retrieve(ID))
-                                {
-                                    if (item != null) TmpList.Add(item);
-                                }
+                                Batch item = new Batch(cUser).Retrieve(ID);
+                                if (item != null) TmpList.Add(item);
                             }
 
                             return TmpList;
@@ -815,13 +795,11 @@ namespace ElroNor
                         {
                             if (SQLReader.Read())
                             {
-                                using (Categoria item = new Categoria(cUser))
-                                {
-                                    item._categoriaID = Convert.ToInt32(SQLReader["CategoriaId"]);
-                                    item._categoria = SQLReader["Categoria"].ToString();
+                                Categoria item = new Categoria(cUser);
+                                item._categoriaID = Convert.ToInt32(SQLReader["CategoriaId"]);
+                                item._categoria = SQLReader["Categoria"].ToString();
 
-                                    return item;
-                                }
+                                return item;
                             }
 
                             return null;
@@ -849,20 +827,16 @@ namespace ElroNor
                         {
                             // As with banks, the first entry is a "<Novo...>" placeholder with id
                             // 9999 ahead of the stored categories, which are sorted by name.
-                            using (Categoria item = new Categoria(cUser))
-                            {
-                                item._categoriaID = 9999;
-                                item._categoria = cd.Translate("<Novo...>@@<New...>");
-                                tmpList.Add(item);
-                            }
+                            Categoria item = new Categoria(cUser);
+                            item._categoriaID = 9999;
+                            item._categoria = cd.Translate("<Novo...>@@<New...>");
+                            tmpList.Add(item);
 
                             while (SQLReader.Read())
                             {
                                 int ID = Convert.ToInt32(SQLReader["CategoriaId"]);
-                                using (Categoria item = new Categoria(cUser).Retrieve(ID))
-                                {
-                                    if (item != null) tmpList.Add(item);
-                                }
+                                item = new Categoria(cUser).Retrieve(ID);
+                                if (item != null) tmpList.Add(item);
                             }
 
                             return tmpList;

@@ -65,12 +65,10 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (EstadoCivil hEtd = new EstadoCivil(cUser))
-                                {
-                                    hEtd._estadoID = Convert.ToInt32(dr["mID"]);
-                                    hEtd._estado = dr["estado"].ToString();
-                                    return hEtd;
-                                }
+                                EstadoCivil hEtd = new EstadoCivil(cUser);
+                                hEtd._estadoID = Convert.ToInt32(dr["mID"]);
+                                hEtd._estado = dr["estado"].ToString();
+                                return hEtd;
                             }
                             else
                                 return null;
@@ -104,11 +102,9 @@ namespace ElroNor
                                 int mid = Convert.ToInt32(dr["mID"]);
                                 // Each row is loaded again through Retrieve on its own connection,
                                 // so a row whose lookup returns null is left out.
-                                using (EstadoCivil hEtd = new EstadoCivil(cUser).Retrieve(mid))
-                                {
-                                    if (hEtd != null)
-                                        ls.Add(hEtd);
-                                }
+                                EstadoCivil hEtd = new EstadoCivil(cUser).Retrieve(mid);
+                                if (hEtd != null)
+                                    ls.Add(hEtd);
                             }
                             return ls;
                         }

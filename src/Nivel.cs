@@ -48,11 +48,9 @@ namespace ElroNor
                             {
                                 int nivelID = Convert.ToInt32(dr["nivelID"]);
 
-                                using (Nivel n = new Nivel(this.cUser).Retrieve(nivelID))
-                                {
-                                    if (n != null)
-                                        nivels.Add(n);
-                                }
+                                Nivel n = new Nivel(this.cUser).Retrieve(nivelID);
+                                if (n != null)
+                                    nivels.Add(n);
 
                             }
                             return nivels;
@@ -83,15 +81,13 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (Nivel n = new Nivel(this.cUser))
-                                {
-                                    n._nivelID = Convert.ToInt32(dr["nivelID"]);
-                                    n._nivel = dr["Nivel"].ToString();
-                                    n._escalao = dr["Escalao"].ToString();
-                                    n._salario = Convert.ToDouble(dr["Salario"]);
+                                Nivel n = new Nivel(this.cUser);
+                                n._nivelID = Convert.ToInt32(dr["nivelID"]);
+                                n._nivel = dr["Nivel"].ToString();
+                                n._escalao = dr["Escalao"].ToString();
+                                n._salario = Convert.ToDouble(dr["Salario"]);
 
-                                    return n;
-                                }
+                                return n;
                             }
                             return null;
                         }

@@ -43,14 +43,12 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (PaisNascimento p = new PaisNascimento(this.cUser))
-                                {
-                                    p._paisID = paisID;
-                                    p._pais = dr["Pais"].ToString();
-                                    p._std_code = dr["std_code"].ToString();
+                                PaisNascimento p = new PaisNascimento(this.cUser);
+                                p._paisID = paisID;
+                                p._pais = dr["Pais"].ToString();
+                                p._std_code = dr["std_code"].ToString();
 
-                                    return p;
-                                }
+                                return p;
                             }
                             else
                                 return null;
@@ -85,10 +83,8 @@ namespace ElroNor
                             {
                                 int paisID = Convert.ToInt32(dr["paisID"].ToString());
 
-                                using (PaisNascimento p = new PaisNascimento(this.cUser).Retrieve(paisID))
-                                {
-                                    lstPaises.Add(p);
-                                }
+                                PaisNascimento p = new PaisNascimento(this.cUser).Retrieve(paisID);
+                                lstPaises.Add(p);
                             }
                             return lstPaises;
                         }

@@ -140,14 +140,12 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (Provincia prov = new Provincia(this.cUser))
-                                {
-                                    prov._paisID = Convert.ToInt32(dr["paisID"]);
-                                    prov._provincia = dr["sLookUp"].ToString();
-                                    prov._provinciaID = Convert.ToInt32(dr["ID"]);
+                                Provincia prov = new Provincia(this.cUser);
+                                prov._paisID = Convert.ToInt32(dr["paisID"]);
+                                prov._provincia = dr["sLookUp"].ToString();
+                                prov._provinciaID = Convert.ToInt32(dr["ID"]);
 
-                                    return prov;
-                                }
+                                return prov;
                             }
                             else
                                 return null;
@@ -182,11 +180,9 @@ namespace ElroNor
                             {
                                 int provinciaID = Convert.ToInt32(dr["ID"]);
 
-                                using (Provincia prov = new Provincia(this.cUser).Retrieve(provinciaID))
-                                {
-                                    if (prov != null)
-                                        provincias.Add(prov);
-                                }
+                                Provincia prov = new Provincia(this.cUser).Retrieve(provinciaID);
+                                if (prov != null)
+                                    provincias.Add(prov);
                             }
                             return provincias;
                         }
@@ -220,11 +216,9 @@ namespace ElroNor
                             {
                                 int provinciaID = Convert.ToInt32(dr["ID"]);
 
-                                using (Provincia prov = new Provincia(this.cUser).Retrieve(provinciaID))
-                                {
-                                    if (prov!=null)
-                                        provincias.Add(prov);
-                                }
+                                Provincia prov = new Provincia(this.cUser).Retrieve(provinciaID);
+                                if (prov!=null)
+                                    provincias.Add(prov);
                             }
                             return provincias;
                         }

@@ -145,13 +145,11 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (SituacaoINSS situacao = new SituacaoINSS(this.cUser))
-                                {
-                                    situacao._situacao = dr["situacao"].ToString();
-                                    situacao._situacaoID = Convert.ToInt32(dr["situacaoID"]);
+                                SituacaoINSS situacao = new SituacaoINSS(this.cUser);
+                                situacao._situacao = dr["situacao"].ToString();
+                                situacao._situacaoID = Convert.ToInt32(dr["situacaoID"]);
 
-                                    return situacao;
-                                }
+                                return situacao;
                             }
                             else
                                 return null;
@@ -186,10 +184,8 @@ namespace ElroNor
                             {
                                 int situacaoID = Convert.ToInt32(dr["situacaoID"]);
 
-                                using (SituacaoINSS situacao = new SituacaoINSS(this.cUser).Retrieve(situacaoID))
-                                {
-                                    situacoes.Add(situacao);
-                                }
+                                SituacaoINSS situacao = new SituacaoINSS(this.cUser).Retrieve(situacaoID);
+                                situacoes.Add(situacao);
                             }
                             return situacoes;
                         }

@@ -201,24 +201,22 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (TipoBonus t = new TipoBonus(cUser))
-                                {
-                                    t._descfactor = dr["DescFactor"].ToString();
-                                    // Only an exact "S" gives true. A NULL column reads as an
-                                    // empty string and so as false.
-                                    t._Dias_Trabalho = dr["Dias_Trabalho"].ToString().Equals("S");
-                                    t._factor = dr["Factor"].ToString().Equals("S");
-                                    t._Falta_Invalida = dr["Falta_Invalida"].ToString().Equals("S");
-                                    t._fieldname = dr["FieldName"].ToString();
-                                    // Any stored value other than "P", including NULL, becomes
-                                    // BonusOption.V.
-                                    t._option = (dr["BOption"].ToString().Equals("P") ? BonusOption.P : BonusOption.V);
-                                    t._percentagem = Convert.ToDouble(dr["Percentagem"]);
-                                    t._tipo = dr["Tipo"].ToString();
-                                    // The ID comes from the argument, not from the row.
-                                    t._tipoID = tipoID;
-                                    return t;
-                                }
+                                TipoBonus t = new TipoBonus(cUser);
+                                t._descfactor = dr["DescFactor"].ToString();
+                                // Only an exact "S" gives true. A NULL column reads as an
+                                // empty string and so as false.
+                                t._Dias_Trabalho = dr["Dias_Trabalho"].ToString().Equals("S");
+                                t._factor = dr["Factor"].ToString().Equals("S");
+                                t._Falta_Invalida = dr["Falta_Invalida"].ToString().Equals("S");
+                                t._fieldname = dr["FieldName"].ToString();
+                                // Any stored value other than "P", including NULL, becomes
+                                // BonusOption.V.
+                                t._option = (dr["BOption"].ToString().Equals("P") ? BonusOption.P : BonusOption.V);
+                                t._percentagem = Convert.ToDouble(dr["Percentagem"]);
+                                t._tipo = dr["Tipo"].ToString();
+                                // The ID comes from the argument, not from the row.
+                                t._tipoID = tipoID;
+                                return t;
                             }
                             else
                                 return null;
@@ -249,21 +247,19 @@ namespace ElroNor
                     {
                         using (MySqlDataReader dr = scmd.ExecuteReader())
                         {
-                            using (TipoBonus t = new TipoBonus(cUser))
-                            {
-                                // Placeholder entry, always first in the list. TipoID 9999 marks
-                                // it for callers, and no row in the table backs it.
-                                t._tipoID = 9999;
-                                t._tipo = cd.Translate("<Novo...>@@<New...>");
-                                ltb.Add(t);
-                            }
+                            TipoBonus t = new TipoBonus(cUser);
+                            // Placeholder entry, always first in the list. TipoID 9999 marks
+                            // it for callers, and no row in the table backs it.
+                            t._tipoID = 9999;
+                            t._tipo = cd.Translate("<Novo...>@@<New...>");
+                            ltb.Add(t);
                             // Each row is reloaded through Retrieve on its own connection while
                             // this reader stays open. Rows that Retrieve cannot load are skipped.
                             while (dr.Read())
                             {
                                 int id = Convert.ToInt32(dr["TipoID"]);
-                                using (TipoBonus t = (new TipoBonus(cUser)).Retrieve(id))
-                                    if (t != null) ltb.Add(t);
+                                t = (new TipoBonus(cUser)).Retrieve(id);
+                                if (t != null) ltb.Add(t);
                             }
                             return ltb;
                         }

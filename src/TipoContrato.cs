@@ -156,15 +156,13 @@ namespace ElroNor
                         {
                             if (rs.Read())
                             {
-                                using (TipoContrato c = new TipoContrato(cUser))
-                                {
-                                    c._contrato = rs["Quadro"].ToString();
-                                    c._duracaoAnos = Convert.ToInt32(rs["duracaoAnos"]);
-                                    c._duracaoDias = Convert.ToInt32(rs["duracaoDias"]);
-                                    c._duracaoMes = Convert.ToInt32(rs["duracaoMes"]);
-                                    c._tipoID = Convert.ToInt32(rs["quadroID"]);
-                                    return c;
-                                }
+                                TipoContrato c = new TipoContrato(cUser);
+                                c._contrato = rs["Quadro"].ToString();
+                                c._duracaoAnos = Convert.ToInt32(rs["duracaoAnos"]);
+                                c._duracaoDias = Convert.ToInt32(rs["duracaoDias"]);
+                                c._duracaoMes = Convert.ToInt32(rs["duracaoMes"]);
+                                c._tipoID = Convert.ToInt32(rs["quadroID"]);
+                                return c;
                             }
                             return null;
                         }
@@ -200,12 +198,10 @@ namespace ElroNor
                             while (rs.Read())
                             {
                                 int quadroID = Convert.ToInt32(rs["quadroID"]);
-                                using (TipoContrato c = new TipoContrato(cUser).Retrieve(quadroID))
-                                {
-                                    // Rows that Retrieve cannot load are left out instead of
-                                    // stopping the list.
-                                    if (c != null) l.Add(c);
-                                }
+                                TipoContrato c = new TipoContrato(cUser).Retrieve(quadroID);
+                                // Rows that Retrieve cannot load are left out instead of
+                                // stopping the list.
+                                if (c != null) l.Add(c);
                             }
                             return l;
                         }

@@ -239,20 +239,18 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (TipoDesconto td = new TipoDesconto(cUser))
-                                {
-                                    td._Descricao = dr["TipoEmprestimo"].ToString();
-                                    td._FieldName = dr["FieldName"].ToString();
-                                    // Only an exact "S" gives true. NULL reads as false.
-                                    td._INSS = dr["INSS"].ToString().Equals("S");
-                                    td._IRPS = dr["IRPS"].ToString().Equals("S");
-                                    td._percentagem = Convert.ToDouble(dr["Percentagem"]);
-                                    // Any value other than "P" becomes DescontoOption.V.
-                                    td._Tipo = (dr["Tipo"].ToString().Equals("P") ? DescontoOption.P : DescontoOption.V);
-                                    // The ID comes from the argument, not from the row.
-                                    td._tipoID = tipoID;
-                                    return td;
-                                }
+                                TipoDesconto td = new TipoDesconto(cUser);
+                                td._Descricao = dr["TipoEmprestimo"].ToString();
+                                td._FieldName = dr["FieldName"].ToString();
+                                // Only an exact "S" gives true. NULL reads as false.
+                                td._INSS = dr["INSS"].ToString().Equals("S");
+                                td._IRPS = dr["IRPS"].ToString().Equals("S");
+                                td._percentagem = Convert.ToDouble(dr["Percentagem"]);
+                                // Any value other than "P" becomes DescontoOption.V.
+                                td._Tipo = (dr["Tipo"].ToString().Equals("P") ? DescontoOption.P : DescontoOption.V);
+                                // The ID comes from the argument, not from the row.
+                                td._tipoID = tipoID;
+                                return td;
                             }
                             else
                                 return null;
@@ -288,8 +286,8 @@ namespace ElroNor
                             while (dr.Read())
                             {
                                 int id = Convert.ToInt32(dr["tipoID"]);
-                                using (TipoDesconto td = (new TipoDesconto(cUser)).Retrieve(id))
-                                    if (td != null) ltd.Add(td);
+                                TipoDesconto td = (new TipoDesconto(cUser)).Retrieve(id);
+                                if (td != null) ltd.Add(td);
                             }
                             return ltd;
                         }

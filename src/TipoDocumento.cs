@@ -177,14 +177,12 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (TipoDocumento td = new TipoDocumento(cUser))
-                                {
-                                    td._tipo = dr["tipo"].ToString();
-                                    // Unlike the other two lookup classes, the ID is read from the
-                                    // row and not taken from the argument.
-                                    td._tipoID = Convert.ToInt32(dr["tipoID"]);
-                                    return td;
-                                }
+                                TipoDocumento td = new TipoDocumento(cUser);
+                                td._tipo = dr["tipo"].ToString();
+                                // Unlike the other two lookup classes, the ID is read from the
+                                // row and not taken from the argument.
+                                td._tipoID = Convert.ToInt32(dr["tipoID"]);
+                                return td;
                             }
                             else
                                 return null;
@@ -222,8 +220,8 @@ namespace ElroNor
                                 int tipoID = Convert.ToInt32(dr["tipoID"]);
                                 // Retrieve opens its own connection while this reader is still
                                 // open.
-                                using (TipoDocumento td = (new TipoDocumento(cUser)).Retrieve(tipoID))
-                                    ltd.Add(td);
+                                TipoDocumento td = (new TipoDocumento(cUser)).Retrieve(tipoID);
+                                ltd.Add(td);
                             }
                             return ltd;
                         }

@@ -140,8 +140,7 @@ namespace ElroNor
         }
         /// <summary>
         /// Returns null both when no row matches and when the query fails. Cor is never filled, and
-        /// Tipo is copied from Nome. The using block disposes the object before the caller receives
-        /// it, so whatever the inherited Dispose does has already run by then.
+        /// Tipo is copied from Nome.
         /// </summary>
         public TipoFerias Retrieve(int tipoID)
         {
@@ -160,18 +159,15 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                // The returned object has already passed through Dispose.
-                                using (TipoFerias n = new TipoFerias(this.cUser))
-                                {
-                                    n.Nome = dr["Nome"].ToString();
-                                    n.nFirst = System.Convert.ToInt32(dr["nFirst"]);
-                                    n.nSecond = System.Convert.ToInt32(dr["nSecond"]);
-                                    n.nLimit = System.Convert.ToInt32(dr["nLimit"]);
-                                    n.Plan = dr["Plan"].ToString();
-                                    n.TipoID = tipoID;
-                                    n.Tipo = n.Nome;
-                                    return n;
-                                }
+                                TipoFerias n = new TipoFerias(this.cUser);
+                                n.Nome = dr["Nome"].ToString();
+                                n.nFirst = System.Convert.ToInt32(dr["nFirst"]);
+                                n.nSecond = System.Convert.ToInt32(dr["nSecond"]);
+                                n.nLimit = System.Convert.ToInt32(dr["nLimit"]);
+                                n.Plan = dr["Plan"].ToString();
+                                n.TipoID = tipoID;
+                                n.Tipo = n.Nome;
+                                return n;
                             }
                             else return null;
                         }
@@ -206,12 +202,10 @@ namespace ElroNor
                             while (dr.Read())
                             {
                                 int nTipo = System.Convert.ToInt32(dr["LicencaID"]);
-                                using (TipoFerias fp = new TipoFerias(this.cUser).Retrieve(nTipo))
-                                {
-                                    // A row that Retrieve cannot load, or that has disappeared
-                                    // since the id was read, is skipped rather than added as null.
-                                    if (fp != null) li.Add(fp);
-                                }
+                                TipoFerias fp = new TipoFerias(this.cUser).Retrieve(nTipo);
+                                // A row that Retrieve cannot load, or that has disappeared
+                                // since the id was read, is skipped rather than added as null.
+                                if (fp != null) li.Add(fp);
                             }
                             return li;
                         }
@@ -364,8 +358,7 @@ namespace ElroNor
             else return false;
         }
         /// <summary>
-        /// Returns null when no row matches or after a reported error. The object is disposed
-        /// before it is returned, like TipoFerias.Retrieve.
+        /// Returns null when no row matches or after a reported error.
         /// </summary>
         public TipoFuncionario Retrieve(int quadroID)
         {
@@ -384,12 +377,10 @@ namespace ElroNor
                         {
                             if (dr.Read())
                             {
-                                using (TipoFuncionario q = new TipoFuncionario(this.cUser))
-                                {
-                                    q._quadro = dr["quadro"].ToString();
-                                    q._quadroID = System.Convert.ToInt32(dr["quadroID"]);
-                                    return q;
-                                }
+                                TipoFuncionario q = new TipoFuncionario(this.cUser);
+                                q._quadro = dr["quadro"].ToString();
+                                q._quadroID = System.Convert.ToInt32(dr["quadroID"]);
+                                return q;
                             }
                             else return null;
                         }
@@ -423,24 +414,20 @@ namespace ElroNor
                         {
                             if (addnew)
                             {
-                                using (TipoFuncionario t = new TipoFuncionario(this.cUser))
-                                {
-                                    // 9999 marks the placeholder. A real category with that id
-                                    // could not be told apart from it.
-                                    t._quadroID = 9999;
-                                    t._quadro = cd.Translate("<Novo ...>@@<New ...>");
-                                    li.Add(t);
-                                }
+                                TipoFuncionario t = new TipoFuncionario(this.cUser);
+                                // 9999 marks the placeholder. A real category with that id
+                                // could not be told apart from it.
+                                t._quadroID = 9999;
+                                t._quadro = cd.Translate("<Novo ...>@@<New ...>");
+                                li.Add(t);
                             }
                             while (dr.Read())
                             {
                                 int tipoID = System.Convert.ToInt32(dr["quadroID"]);
-                                using (TipoFuncionario f = new TipoFuncionario(this.cUser).Retrieve(tipoID))
-                                {
-                                    // Unlike TipoFerias.Lista, a null from Retrieve is added here,
-                                    // so entries can be null.
-                                    li.Add(f);
-                                }
+                                TipoFuncionario f = new TipoFuncionario(this.cUser).Retrieve(tipoID);
+                                // Unlike TipoFerias.Lista, a null from Retrieve is added here,
+                                // so entries can be null.
+                                li.Add(f);
                             }
                             return li;
                         }

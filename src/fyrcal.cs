@@ -50,20 +50,15 @@ namespace ElroNor
                         {
                             if (reader.Read())
                             {
-                                // The record is built inside a using block and returned from it,
-                                // so it has already been disposed by the time the caller receives
-                                // it.
-                                using (fyrcal record = new fyrcal(_cUser))
-                                {
-                                    record.FYRCOD = reader["FYRCOD"].ToString();
-                                    record.FYCDES = reader["FYCDES"].ToString();
-                                    record.FYCPER = Convert.ToInt32(reader["FYCPER"]);
-                                    record.FYCDTS = Convert.ToDateTime(reader["FYCDTS"]);
-                                    record.FYCDTE = Convert.ToDateTime(reader["FYCDTE"]);
-                                    record.FYCSTF = Convert.ToInt16(reader["FYCSTF"]);
+                                fyrcal record = new fyrcal(_cUser);
+                                record.FYRCOD = reader["FYRCOD"].ToString();
+                                record.FYCDES = reader["FYCDES"].ToString();
+                                record.FYCPER = Convert.ToInt32(reader["FYCPER"]);
+                                record.FYCDTS = Convert.ToDateTime(reader["FYCDTS"]);
+                                record.FYCDTE = Convert.ToDateTime(reader["FYCDTE"]);
+                                record.FYCSTF = Convert.ToInt16(reader["FYCSTF"]);
 
-                                    return record;
-                                }
+                                return record;
                             }
                             else
                             {
@@ -104,19 +99,15 @@ namespace ElroNor
                             
                             while (reader.Read())
                             {
-                                // Each record is disposed at the end of its loop pass, after it
-                                // has been added to the list.
-                                using ( fyrcal record = new fyrcal(cUser))
-                                {
-                                    record.FYRCOD = reader["FYRCOD"].ToString();
-                                    record.FYCDES = reader["FYCDES"].ToString();
-                                    record.FYCPER = Convert.ToInt32(reader["FYCPER"]);
-                                    record.FYCDTS = Convert.ToDateTime(reader["FYCDTS"]);
-                                    record.FYCDTE = Convert.ToDateTime(reader["FYCDTE"]);
-                                    record.FYCSTF = Convert.ToInt16(reader["FYCSTF"]);
+                                fyrcal record = new fyrcal(cUser);
+                                record.FYRCOD = reader["FYRCOD"].ToString();
+                                record.FYCDES = reader["FYCDES"].ToString();
+                                record.FYCPER = Convert.ToInt32(reader["FYCPER"]);
+                                record.FYCDTS = Convert.ToDateTime(reader["FYCDTS"]);
+                                record.FYCDTE = Convert.ToDateTime(reader["FYCDTE"]);
+                                record.FYCSTF = Convert.ToInt16(reader["FYCSTF"]);
 
-                                    list_record.Add(record);
-                                }
+                                list_record.Add(record);
                             }
                             return list_record;
                         }

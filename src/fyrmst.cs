@@ -42,22 +42,21 @@ namespace ElroNor {
                         using (var dtt = cmdi.ExecuteReader()) {
                             // Only the first matching row is read. No row gives null.
                             if (dtt.Read()) {
-                                using (var tt = new fyrmst(this._cUser)) {
-                                    tt.FYRCOD = dtt["fyrcod"].ToString();
-                                    tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
-                                    // The end date comes from the fyrdte column. A null date makes
-                                    // Convert.ToDateTime throw into the catch below.
-                                    tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
-                                    tt.FYRSTF = dtt["fyrstf"].ToString();
-                                    tt.FYRSTA = dtt["fyrsta"].ToString();
-                                    // A null or non-numeric rate makes float.Parse throw under the
-                                    // current culture. The catch then reports it, and the method
-                                    // returns null for the whole record.
-                                    tt.FYREXR = float.Parse(dtt["fcyexr"].ToString());
+                                var tt = new fyrmst(this._cUser);
+                                tt.FYRCOD = dtt["fyrcod"].ToString();
+                                tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
+                                // The end date comes from the fyrdte column. A null date makes
+                                // Convert.ToDateTime throw into the catch below.
+                                tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
+                                tt.FYRSTF = dtt["fyrstf"].ToString();
+                                tt.FYRSTA = dtt["fyrsta"].ToString();
+                                // A null or non-numeric rate makes float.Parse throw under the
+                                // current culture. The catch then reports it, and the method
+                                // returns null for the whole record.
+                                tt.FYREXR = float.Parse(dtt["fcyexr"].ToString());
                                
 
-                                    return tt;
-                                }
+                                return tt;
                             } else
                                 return null;
                         }
@@ -85,18 +84,17 @@ namespace ElroNor {
                     using (var cmdi = new MySqlCommand(Il, DBSETT)) {
                         using (var dtt = cmdi.ExecuteReader()) {
                             while (dtt.Read()) {
-                                using (var tt = new fyrmst(this.cUser)) {
-                                    tt.FYRCOD = dtt["fyrcod"].ToString();
-                                    tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
-                                    tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
-                                    tt.FYRSTF = dtt["fyrstf"].ToString();
-                                    // List never reads the rate column, so listed records keep
-                                    // FYREXR at 0. Only Retrieve fills it.
-                                    tt.FYRSTA = dtt["fyrsta"].ToString();
+                                var tt = new fyrmst(this.cUser);
+                                tt.FYRCOD = dtt["fyrcod"].ToString();
+                                tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
+                                tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
+                                tt.FYRSTF = dtt["fyrstf"].ToString();
+                                // List never reads the rate column, so listed records keep
+                                // FYREXR at 0. Only Retrieve fills it.
+                                tt.FYRSTA = dtt["fyrsta"].ToString();
                                    
 
-                                    fisyear.Add(tt);
-                                }
+                                fisyear.Add(tt);
                             }
                             return fisyear;
                         }

@@ -955,7 +955,7 @@ namespace ElroNor
 
         /// <summary>
         /// Only the IDs are selected, and each one is reloaded through Retrieve. A row that
-        /// Retrieve cannot load adds null to the list, because there is no null check here.
+        /// Retrieve cannot load is left out.
         /// </summary>
         public List<LocalEmissaoBI> Lista()
         {
@@ -976,7 +976,8 @@ namespace ElroNor
                             {
                                 Int32 localBIID = Convert.ToInt32(myReader["LocalBIID"]);
                                 LocalEmissaoBI LM = new LocalEmissaoBI(cUser).Retrieve(localBIID);
-                                LL.Add(LM);
+                                if (LM != null)
+                                    LL.Add(LM);
                             }
                             return LL;
                         }

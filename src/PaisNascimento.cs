@@ -84,7 +84,7 @@ namespace ElroNor
                                 int paisID = Convert.ToInt32(dr["paisID"].ToString());
 
                                 PaisNascimento p = new PaisNascimento(this.cUser).Retrieve(paisID);
-                                lstPaises.Add(p);
+                                if (p != null) lstPaises.Add(p);
                             }
                             return lstPaises;
                         }

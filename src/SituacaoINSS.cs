@@ -185,7 +185,7 @@ namespace ElroNor
                                 int situacaoID = Convert.ToInt32(dr["situacaoID"]);
 
                                 SituacaoINSS situacao = new SituacaoINSS(this.cUser).Retrieve(situacaoID);
-                                situacoes.Add(situacao);
+                                if (situacao != null) situacoes.Add(situacao);
                             }
                             return situacoes;
                         }

@@ -221,7 +221,7 @@ namespace ElroNor
                                 // Retrieve opens its own connection while this reader is still
                                 // open.
                                 TipoDocumento td = (new TipoDocumento(cUser)).Retrieve(tipoID);
-                                ltd.Add(td);
+                                if (td != null) ltd.Add(td);
                             }
                             return ltd;
                         }

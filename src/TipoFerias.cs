@@ -425,9 +425,7 @@ namespace ElroNor
                             {
                                 int tipoID = System.Convert.ToInt32(dr["quadroID"]);
                                 TipoFuncionario f = new TipoFuncionario(this.cUser).Retrieve(tipoID);
-                                // Unlike TipoFerias.Lista, a null from Retrieve is added here,
-                                // so entries can be null.
-                                li.Add(f);
+                                if (f != null) li.Add(f);
                             }
                             return li;
                         }

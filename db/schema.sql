@@ -206,7 +206,6 @@ CREATE TABLE tipo_documento (
   tipo VARCHAR(100)
 );
 
--- TipoFerias writes tipo_ferias and reads licenca: one table under two names.
 CREATE TABLE tipo_ferias (
   LicencaID INT AUTO_INCREMENT PRIMARY KEY,
   Nome VARCHAR(100),
@@ -215,8 +214,6 @@ CREATE TABLE tipo_ferias (
   nSecond INT NOT NULL DEFAULT 0,
   Plan VARCHAR(50)
 );
-
-CREATE VIEW licenca AS SELECT * FROM tipo_ferias;
 
 USE torrovik;
 

@@ -7,9 +7,7 @@ using MySql.Data.MySqlClient;
 namespace ElroNor
 {
     /// <summary>
-    /// Leave type record. Insert and Update write the tipo_ferias table, but Retrieve and Lista
-    /// read the licenca table by LicencaID, so a row written here shows up in a list only if that
-    /// table holds it too.
+    /// Leave type record in the tipo_ferias table, keyed by LicencaID.
     /// </summary>
     public class TipoFerias : CliBaseNET
     {
@@ -145,7 +143,7 @@ namespace ElroNor
         public TipoFerias Retrieve(int tipoID)
         {
             string SQL = "SELECT * " +
-                                "FROM licenca " +
+                                "FROM tipo_ferias " +
                                 "WHERE LicencaID=" + tipoID.ToString();
             using (MySqlConnection conn = new MySqlConnection(dbm.ConString("Caregest")))
             {
@@ -187,7 +185,7 @@ namespace ElroNor
         /// </summary>
         public List<TipoFerias> Lista()
         {
-            string SQL = "SELECT * FROM licenca";
+            string SQL = "SELECT * FROM tipo_ferias";
             List<TipoFerias> li = new List<TipoFerias>();
             using (MySqlConnection conn = new MySqlConnection(dbm.ConString("Caregest")))
             {

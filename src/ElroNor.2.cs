@@ -404,16 +404,16 @@ namespace ElroNor
                 catch (Exception e)
                 {
                     OnNotify(EventArgs.Empty, e.Message);
-                    return false;
+                    return true;
                 }
             }
 
         }
 
         /// <summary>
-        /// Deletes a district only when no person has it as DistritoNascimento. InUse returns false
-        /// on a query error, so a failed check does not block the DELETE. Returns true only when at
-        /// least one row was removed.
+        /// Deletes a district only when no person has it as DistritoNascimento. InUse returns true
+        /// on a query error, so a failed check blocks the DELETE. Returns true only when at least
+        /// one row was removed.
         /// </summary>
         public bool Delete(int distritoID)
         {
@@ -881,15 +881,15 @@ namespace ElroNor
                 catch (Exception e)
                 {
                     OnNotify(EventArgs.Empty, e.Message);
-                    return false;
+                    return true;
                 }
             }
         }
 
         /// <summary>
-        /// Deletes only when InUse returns false. InUse also returns false after a query error, so
-        /// the DELETE can still run after a failed check. Returns true only when at least one row
-        /// was removed.
+        /// Deletes only when InUse returns false. InUse returns true after a query error, so the
+        /// DELETE does not run after a failed check. Returns true only when at least one row was
+        /// removed.
         /// </summary>
         public bool Delete(int LocalBIID)
         {

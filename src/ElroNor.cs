@@ -355,7 +355,7 @@ namespace ElroNor
                         return false;
                     }
                 }
-                catch (Exception eSQL) { OnNotify(new EventArgs(), eSQL.Message); return false; }
+                catch (Exception eSQL) { OnNotify(new EventArgs(), eSQL.Message); return true; }
             }
         }
 

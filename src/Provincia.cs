@@ -91,7 +91,7 @@ namespace ElroNor
                 catch (Exception ex)
                 {
                     OnNotify(EventArgs.Empty, ex.Message);
-                    return false;
+                    return true;
                 }
             }
         }

@@ -96,7 +96,7 @@ namespace ElroNor
                 catch (Exception ex)
                 {
                     OnNotify(EventArgs.Empty, ex.Message);
-                    return false;
+                    return true;
                 }
             }
         }

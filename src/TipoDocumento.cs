@@ -123,10 +123,9 @@ namespace ElroNor
                 }
                 catch(Exception e)
                 {
-                    // A failed query answers false, the same as no reference, and Delete then goes
-                    // ahead.
+                    // A failed query answers true, so Delete does not go ahead.
                     OnNotify(EventArgs.Empty, e.Message);
-                    return false;
+                    return true;
                 }
             }
         }

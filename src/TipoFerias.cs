@@ -290,7 +290,7 @@ namespace ElroNor
         }
         /// <summary>
         /// True when any pessoal row has this category in Tipo_Quadro. A query error also returns
-        /// false, so Delete may then go ahead and try the delete.
+        /// true, so Delete does not go ahead.
         /// </summary>
         public bool InUse(int quadroID)
         {
@@ -319,7 +319,7 @@ namespace ElroNor
                 catch (Exception e)
                 {
                     OnNotify(EventArgs.Empty, e.Message);
-                    return false;
+                    return true;
                 }
             }
         }

@@ -39,6 +39,10 @@ namespace ElroNor.Tests
             Assert.Equal(a + " novo", tipo.Retrieve(idA).Tipo);
 
             Db.Exec("Caregest", "INSERT INTO pessoal (TipoDoc) VALUES (@p0)", idA);
+            // When the check on pessoal fails, the type is kept.
+            Db.Exec("Caregest", "RENAME TABLE pessoal TO pessoal_off");
+            try { Assert.False(tipo.Delete(idA)); }
+            finally { Db.Exec("Caregest", "RENAME TABLE pessoal_off TO pessoal"); }
             Db.DeletesOnlyWhenFree(tipo.InUse, tipo.Delete, tipo.Retrieve, idA, idB);
         }
 

@@ -510,8 +510,8 @@ namespace ElroNor
 
         /// <summary>
         /// The next id is the current MAX(batchID) plus one. For example, with ids 3, 7 and 12 the
-        /// result is 13. A result of 0 means no row was read or an error was reported, so 0 is
-        /// never a real next id here.
+        /// result is 13, and with no rows it is 1. A result of 0 means an error was reported, so 0
+        /// is never a real next id here.
         /// </summary>
         public int NextBatchID()
         {
@@ -529,7 +529,7 @@ namespace ElroNor
                     {
                         using (MySqlDataReader SQLReader = SQLComm.ExecuteReader())
                         {
-                            if (SQLReader.Read()) return Convert.ToInt32(SQLReader["MaxID"]) + 1;
+                            if (SQLReader.Read()) return (SQLReader.IsDBNull(0) ? 0 : Convert.ToInt32(SQLReader["MaxID"])) + 1;
                             return 0;
                         }
                     }

@@ -13,6 +13,8 @@ namespace ElroNor.Tests
         public void BatchesAreNumberedAddedEditedListedByYearAndMonthAndDeleted()
         {
             var batch = new Batch(Db.User);
+            Db.Exec("torrovik", "DELETE FROM batch");
+            Assert.Equal(1, batch.NextBatchID());
             int ano = Db.NewId();
             var start = new DateTime(2026, 3, 1);
             Assert.True(batch.Insert("B1", start, "pw", "Marco", 3, ano, BatchStatus.Locked, start, start.AddDays(30)));

@@ -135,7 +135,7 @@ namespace ElroNor {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return _fyrcod.GetHashCode() ^ _semester ^ (FYRSTA ?? "").GetHashCode() ^ FYRSTE.GetHashCode();
         }
 
         /// <summary>

@@ -529,7 +529,7 @@ namespace ElroNor
                     {
                         using (MySqlDataReader SQLReader = SQLComm.ExecuteReader())
                         {
-                            if (SQLReader.Read()) return (SQLReader.IsDBNull(0) ? 0 : Convert.ToInt32(SQLReader["MaxID"])) + 1;
+                            if (SQLReader.Read()) return (cd.IsNull(SQLReader["MaxID"]) ? 0 : Convert.ToInt32(SQLReader["MaxID"])) + 1;
                             return 0;
                         }
                     }

@@ -853,7 +853,7 @@ namespace ElroNor
         /// <summary>
         /// Tests whether any row in pessoal still refers to this issuing place through its LocalBI
         /// column. The first row's value is compared with the ID as text. A query failure is
-        /// reported through OnNotify and yields false, the same answer as "not in use".
+        /// reported through OnNotify and yields true, so Delete does not go ahead.
         /// </summary>
         public bool InUse(int LocalBIID)
         {

@@ -27,84 +27,84 @@ namespace ElroNor {
             return this.FYRCOD;
         }
         public fyrmst Retrieve(string cod) {
-            string Il =
+            string hSQL =
                 "SELECT fyrmst.* " +
                     "FROM fyrmst " +
                 "WHERE fyrcod=@cod";
-            using (var DBSETT = new MySqlConnection(dbm.ConString("financial"))) {
+            using (var conn = new MySqlConnection(dbm.ConString("financial"))) {
                 try {
-                    DBSETT.Open();
+                    conn.Open();
 
-                    using (var cmdi = new MySqlCommand(Il, DBSETT)) {
+                    using (var cmd = new MySqlCommand(hSQL, conn)) {
                         // A null code is sent as an empty string, so the query still runs with a
                         // parameter value.
-                        cmdi.Parameters.AddWithValue("@cod", cod ?? "");
-                        using (var dtt = cmdi.ExecuteReader()) {
+                        cmd.Parameters.AddWithValue("@cod", cod ?? "");
+                        using (var reader = cmd.ExecuteReader()) {
                             // Only the first matching row is read. No row gives null.
-                            if (dtt.Read()) {
-                                var tt = new fyrmst(this._cUser);
-                                tt.FYRCOD = dtt["fyrcod"].ToString();
-                                tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
+                            if (reader.Read()) {
+                                var record = new fyrmst(this._cUser);
+                                record.FYRCOD = reader["fyrcod"].ToString();
+                                record.FYRDTS = Convert.ToDateTime(reader["fyrdts"]);
                                 // The end date comes from the fyrdte column. A null date makes
                                 // Convert.ToDateTime throw into the catch below.
-                                tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
-                                tt.FYRSTF = dtt["fyrstf"].ToString();
-                                tt.FYRSTA = dtt["fyrsta"].ToString();
+                                record.FYRSTE = Convert.ToDateTime(reader["fyrdte"]);
+                                record.FYRSTF = reader["fyrstf"].ToString();
+                                record.FYRSTA = reader["fyrsta"].ToString();
                                 // A null or non-numeric rate makes float.Parse throw under the
                                 // current culture. The catch then reports it, and the method
                                 // returns null for the whole record.
-                                tt.FYREXR = float.Parse(dtt["fcyexr"].ToString());
+                                record.FYREXR = float.Parse(reader["fcyexr"].ToString());
                                
 
-                                return tt;
+                                return record;
                             } else
                                 return null;
                         }
                     }
                 }
-                catch (Exception er) {
+                catch (Exception ex) {
                     // Errors are reported through OnNotify rather than thrown. Callers must treat
                     // null as both "not found" and "failed".
-                    this.OnNotify(EventArgs.Empty, er.Message);
+                    this.OnNotify(EventArgs.Empty, ex.Message);
                     return null;
                 }
             }
         }
 
         public List<fyrmst> List() {
-            List<fyrmst> fisyear = new List<fyrmst>();
-            string Il =
+            List<fyrmst> list_record = new List<fyrmst>();
+            string hSQL =
                  "SELECT fyrmst.* " +
                      "FROM fyrmst " +
                  "ORDER By fyrcod";
 
-            using (var DBSETT = new MySqlConnection(dbm.ConString("financial"))) {
+            using (var conn = new MySqlConnection(dbm.ConString("financial"))) {
                 try {
-                    DBSETT.Open();
-                    using (var cmdi = new MySqlCommand(Il, DBSETT)) {
-                        using (var dtt = cmdi.ExecuteReader()) {
-                            while (dtt.Read()) {
-                                var tt = new fyrmst(this.cUser);
-                                tt.FYRCOD = dtt["fyrcod"].ToString();
-                                tt.FYRDTS = Convert.ToDateTime(dtt["fyrdts"]);
-                                tt.FYRSTE = Convert.ToDateTime(dtt["fyrdte"]);
-                                tt.FYRSTF = dtt["fyrstf"].ToString();
+                    conn.Open();
+                    using (var cmd = new MySqlCommand(hSQL, conn)) {
+                        using (var reader = cmd.ExecuteReader()) {
+                            while (reader.Read()) {
+                                var record = new fyrmst(this.cUser);
+                                record.FYRCOD = reader["fyrcod"].ToString();
+                                record.FYRDTS = Convert.ToDateTime(reader["fyrdts"]);
+                                record.FYRSTE = Convert.ToDateTime(reader["fyrdte"]);
+                                record.FYRSTF = reader["fyrstf"].ToString();
                                 // List never reads the rate column, so listed records keep
                                 // FYREXR at 0. Only Retrieve fills it.
-                                tt.FYRSTA = dtt["fyrsta"].ToString();
+                                record.FYRSTA = reader["fyrsta"].ToString();
                                    
 
-                                fisyear.Add(tt);
+                                list_record.Add(record);
                             }
-                            return fisyear;
+                            return list_record;
                         }
                     }
                 }
-                catch (Exception er) {
-                    this.OnNotify(EventArgs.Empty, er.Message);
+                catch (Exception ex) {
+                    this.OnNotify(EventArgs.Empty, ex.Message);
                     // After a failure, the caller gets the rows read before the error, which may
                     // be a partial list, and is not told which rows are missing.
-                    return fisyear;
+                    return list_record;
                 }
             }
         }

@@ -196,7 +196,7 @@ namespace ElroNor
                             hItem.PassScore = Convert.ToDouble(reader["passscore"]);
                             // Only the exact value "S" counts as active; any other value,
                             // including an empty one, reads as inactive.
-                            hItem.Active = ((reader["activo"].ToString()) == "S" ? 1 : 0) == 1;
+                            hItem.Active = reader["activo"].ToString() == "S";
                             hItem.Department = (reader["departamento"]) != DBNull.Value ? Convert.ToInt32(reader["departamento"]) : (int?)null;
 
                             return hItem;
@@ -245,7 +245,7 @@ namespace ElroNor
                             hItem.MinScore = Convert.ToDouble(reader["minscore"]);
                             hItem.MaxScore = Convert.ToDouble(reader["maxscore"]);
                             hItem.PassScore = Convert.ToDouble(reader["passscore"]);
-                            hItem.Active = ((reader["activo"].ToString()) == "S" ? 1 : 0) == 1;
+                            hItem.Active = reader["activo"].ToString() == "S";
                             hItem.Department = (reader["departamento"]) != DBNull.Value ? Convert.ToInt32(reader["departamento"]) : (int?)null;
 
                             hLista.Add(hItem);

@@ -214,7 +214,7 @@ namespace ElroNor
                             hItem.Deadline = Convert.ToDateTime(reader["deadline"]);
                             hItem.Comments = reader["comments"].ToString();
                             // Only the exact value "S" counts as active.
-                            hItem.Active = ((reader["activo"].ToString()) == "S" ? 1 : 0) == 1;
+                            hItem.Active = reader["activo"].ToString() == "S";
                             hItem.Operador = reader["Operador"].ToString();
                             hItem.DataInt = Convert.ToDateTime(reader["DataInt"]);
                             hItem.EdtOperador = reader["EdtOperador"].ToString();
@@ -262,7 +262,7 @@ namespace ElroNor
                             hItem.Measurement = reader["measurement"].ToString();
                             hItem.Deadline = Convert.ToDateTime(reader["deadline"]);
                             hItem.Comments = reader["comments"].ToString();
-                            hItem.Active = ((reader["activo"].ToString()) == "S" ? 1 : 0) == 1;
+                            hItem.Active = reader["activo"].ToString() == "S";
                             hItem.Operador = reader["Operador"].ToString();
                             hItem.DataInt = Convert.ToDateTime(reader["DataInt"]);
                             hItem.EdtOperador = reader["EdtOperador"].ToString();
@@ -306,7 +306,7 @@ namespace ElroNor
                             hItem.Measurement = reader["measurement"].ToString();
                             hItem.Deadline = Convert.ToDateTime(reader["deadline"]);
                             hItem.Comments = reader["comments"].ToString();
-                            hItem.Active = ((reader["activo"].ToString()) == "S" ? 1 : 0) == 1;
+                            hItem.Active = reader["activo"].ToString() == "S";
                             hItem.Operador = reader["Operador"].ToString();
                             hItem.DataInt = Convert.ToDateTime(reader["DataInt"]);
                             hItem.EdtOperador = reader["EdtOperador"].ToString();

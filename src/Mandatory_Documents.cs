@@ -54,9 +54,6 @@ namespace ElroNor
                         cmd.Parameters.Add("@docName", MySqlDbType.VarString).Value = document_name;
                         cmd.Parameters.Add("@docDescription", MySqlDbType.VarString).Value = description;
                         cmd.Parameters.Add("@Mandatory", MySqlDbType.Enum).Value = (mandatory) ? "S" : "N";
-                        // The command was already built with SQL, so this assignment changes
-                        // nothing.
-                        cmd.CommandText = SQL;
                         return (cmd.ExecuteNonQuery() != 0);
                     }
                 }
@@ -91,7 +88,6 @@ namespace ElroNor
                         cmd.Parameters.Add("@docName", MySqlDbType.VarString).Value = document_name;
                         cmd.Parameters.Add("@docDescription", MySqlDbType.VarString).Value = description;
                         cmd.Parameters.Add("@Mandatory", MySqlDbType.Enum).Value = (mandatory) ? "S" : "N";
-                        cmd.CommandText = SQL;
                         return (cmd.ExecuteNonQuery() != 0);
                     }
                 }
@@ -118,7 +114,6 @@ namespace ElroNor
 
                     using (MySqlCommand cmd = new MySqlCommand(SQL, conn))
                     {
-                        cmd.CommandText = SQL;
                         return (cmd.ExecuteNonQuery() != 0);
                     }
                 }
@@ -156,7 +151,7 @@ namespace ElroNor
                                 md.Description = dr.GetString("Description");
                                 // Any value other than "S", including lowercase "s", reads as not
                                 // mandatory.
-                                md.Mandatory = (dr.GetString("Mandatory") == "S") ? true : false;
+                                md.Mandatory = dr.GetString("Mandatory") == "S";
                                 return md;
                             }
                             else return null;
@@ -194,7 +189,7 @@ namespace ElroNor
                                 md.DocID = dr.GetInt32("DocID");
                                 md.Document_Name = dr.GetString("Document_Name");
                                 md.Description = dr.GetString("Description");
-                                md.Mandatory = (dr.GetString("Mandatory") == "S") ? true : false;
+                                md.Mandatory = dr.GetString("Mandatory") == "S";
                                 mandDocs.Add(md);
                             }
                         }

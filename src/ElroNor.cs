@@ -103,10 +103,10 @@ namespace ElroNor
                         {
                             while (SQLReader.Read())
                             {
-                                int _areaID = Convert.ToInt32(SQLReader["areaID"]);
+                                int areaID = Convert.ToInt32(SQLReader["areaID"]);
                                 // Every listed row is loaded again through Retrieve, so listing
                                 // costs one extra connection per area.
-                                AreaINSS item = new AreaINSS(cUser).Retrieve(_areaID);
+                                AreaINSS item = new AreaINSS(cUser).Retrieve(areaID);
                                 if (item != null) tmpList.Add(item);
                             }
 
@@ -237,8 +237,8 @@ namespace ElroNor
                         {
                             while (SQLReader.Read())
                             {
-                                int _areaID = Convert.ToInt32(SQLReader["areaID"]);
-                                AreaFiscal item = new AreaFiscal(cUser).Retrieve(_areaID);
+                                int areaID = Convert.ToInt32(SQLReader["areaID"]);
+                                AreaFiscal item = new AreaFiscal(cUser).Retrieve(areaID);
                                 if (item != null) tmpList.Add(item);
                             }
 
